@@ -39,6 +39,7 @@ public class DataManager
             Debug.LogError("Cannot have two instances of singleton. Self destuction in 3...");
             return;
         }
+        InitMaxExp();
     }
 
     ~DataManager()

@@ -42,12 +42,13 @@ public class Title : MonoBehaviour
 			SaveData saveData = DataManager.Instance.GetSaveData().LoadGameData<SaveData>("mg.bin");
 			DataManager.Instance.SetAccount(saveData.GetAccount());
 
-			int nPlayCount = DataManager.Instance.GetAccount().m_nPlayCount + 1;
+			int nPlayCount = ++DataManager.Instance.GetAccount().m_nPlayCount;
             PHP.Instance.SendPacket("http://game-server.example/mergerace/loginAccount.php" + "?id=" + uuid + "&ver=1.0.0&count=" + nPlayCount.ToString() + "&device=" + strOSType, true);
 
 		}
 		else
 		{
+			DataManager.Instance.GetAccount().m_nPlayCount = 1;
 			PHP.Instance.SendPacket("http://game-server.example/mergerace/loginAccount.php" + "?id=" + uuid + "&ver=1.0.0&count=1&device=" + strOSType, true);
 		}
 
