@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -78,10 +80,20 @@ public static class Program
 		}
 	}
 
+	/// <summary>
+	/// Frames keep to real time, as on a phone, so a server's reply comes in the game time it takes.
+	/// </summary>
 	static void Wait(float fSeconds)
 	{
-		for (int i = (int)Math.Round(fSeconds / FRAME); i > 0; i--)
+		Stopwatch pClock = Stopwatch.StartNew();
+		int nFrames = (int)Math.Round(fSeconds / FRAME);
+		for (int i = 1; i <= nFrames; i++)
+		{
 			Player.Step(FRAME);
+			int nAhead = (int)(i * FRAME * 1000f - pClock.ElapsedMilliseconds);
+			if (nAhead > 0)
+				Thread.Sleep(nAhead);
+		}
 	}
 
 	static GameObject FindShown(string strName)
