@@ -154,7 +154,9 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
-			Task.Run(() => Fetch(url, form));
+			// The proxy in force now (HttpClient.DefaultProxy, from http_proxy) is the one this request uses.
+			HttpClient client = new HttpClient(new HttpClientHandler { Proxy = HttpClient.DefaultProxy });
+			Task.Run(() => Fetch(client, url, form));
 		}
 
 		public string url { get; }
@@ -164,12 +166,11 @@ namespace UnityEngine
 		// null after a 2xx reply, else the status ("404 Not Found") or what went wrong.
 		public string error => m_Done ? m_Error : null;
 
-		async Task Fetch(string url, WWWForm form)
+		async Task Fetch(HttpClient client, string url, WWWForm form)
 		{
 			try
 			{
-				// A new client per request, so the proxy in force now (http_proxy) is the one used.
-				using (HttpClient client = new HttpClient())
+				using (client)
 				using (HttpResponseMessage reply = form == null
 					? await client.GetAsync(url)
 					: await client.PostAsync(url, new FormUrlEncodedContent(form.fields)))
