@@ -119,8 +119,7 @@ public static class Scenes
 		pMerge.m_objMergeEffect = Make("MergeEffect", pMerge.gameObject);
 		pPlay.m_MergeManager = pMerge;
 
-		GameObject objHelicopter = MakeButton("btnHelicopter", objRoot, objRoot, "OnPressHelicopter");
-		objHelicopter.AddComponent<HelicopterManager>();
+		GameObject objHelicopter = Make("btnHelicopter", objRoot, typeof(UIButton), typeof(UIButtonMessage), typeof(HelicopterManager));
 		Make("Rotor", Make("Helicopter", objHelicopter), typeof(RotorAni));
 
 		TurboEffect pTurbo = Make("TurboEffect", objRoot, typeof(TurboEffect)).GetComponent<TurboEffect>();
@@ -155,6 +154,6 @@ public static class Scenes
 		pRank.m_lbScore = MakeLabel("lbScore", pPlay.m_objPopupRank, "");
 		pRank.m_lbMyRecord = MakeLabel("lbMyRecord", pPlay.m_objPopupRank, "");
 		pRank.m_lbRegist = MakeLabel("lbRegist", pPlay.m_objPopupRank, "");
-		pRank.m_btnRegist = MakeButton("btnRegist", pPlay.m_objPopupRank, objRoot, "OnPressRegist").GetComponent<UIButton>();
+		pRank.m_btnRegist = Make("btnRegist", pPlay.m_objPopupRank, typeof(UIButton)).GetComponent<UIButton>();
 	}
 }

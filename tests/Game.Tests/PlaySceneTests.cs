@@ -33,6 +33,8 @@ public class PlaySceneTests : GameTest
 		Assert.Equal(10, Account.GetGold());
 		Run(1f);
 		Assert.Equal("10", Play.m_lbGold.text);
+		Run(90f);
+		Assert.Contains(SoundManager.Instance.GetComponents<AudioSource>(), pSource => pSource.clip.name.StartsWith("snd_skid") || pSource.clip.name.StartsWith("snd_run"));
 	}
 
 	[Fact]
