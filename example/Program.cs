@@ -66,13 +66,12 @@ public static class Program
 			Wait(FRAME);
 			break;
 		case "show":
-			if (strArgs.Length < 2)
+			GameObject[] objShown = strArgs.Length < 2 ? Player.GetRootGameObjects() : new[] { FindShown(strArgs[1]) };
+			foreach (GameObject obj in objShown)
 			{
-				foreach (GameObject obj in Player.GetRootGameObjects())
+				if (obj)
 					Show(obj, 0);
 			}
-			else if (FindShown(strArgs[1]))
-				Show(GameObject.Find(strArgs[1]), 0);
 			break;
 		default:
 			Console.WriteLine("unknown command: " + strArgs[0]);
