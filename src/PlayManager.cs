@@ -110,6 +110,7 @@ public class PlayManager : MonoBehaviour
 	public void AddProfit(long nProfit)
 	{
 		DataManager.Instance.GetAccount().AddGold(nProfit);
+		Save();
 	}
 
 	public void SetProfitAddSpeed(long nProfit)

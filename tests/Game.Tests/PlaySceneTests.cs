@@ -13,6 +13,8 @@ public class PlaySceneTests : GameTest
 
 	static void Start()
 	{
+		// The title scene loads the sounds (SoundManager's static clips) before PlayScene.
+		SoundManager.LoadSound();
 		Player.LoadScene("PlayScene");
 		Run(FRAME);
 	}
@@ -31,6 +33,7 @@ public class PlaySceneTests : GameTest
 		Assert.Equal(5, Account.GetGold());
 		Run(1f);
 		Assert.Equal(10, Account.GetGold());
+		Assert.Equal(10, Saved().GetGold());
 		Run(1f);
 		Assert.Equal("10", Play.m_lbGold.text);
 		Run(90f);
