@@ -140,6 +140,12 @@ public class CameraController : MonoBehaviour
 			m_Camera[7].SetActive(true);
 			m_bCamera[7] = true;
 			m_Camera[7].GetComponent<CameraManager>().SetTarget(m_objRaceCar[carNumber]);
+			// With no car to ride, the back camera stays on this object.
+			if(m_nMaxCarIndex <= 0)
+			{
+				InitBackViewCamera();
+				return;
+			}
 			
 			// Detach first so the camera leaves the previous car before it is attached to the new
 			// one.

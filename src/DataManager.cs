@@ -99,8 +99,9 @@ public class DataManager
         m_nMaxExp[16] = (1 << 20);
         m_nMaxExp[17] = (1 << 21);
         m_nMaxExp[18] = (1 << 22);
-        m_nMaxExp[19] = 671992;
-        m_nMaxExp[20] = 839964;
+        // Levels 20 and 21 step up between level 19's (1 << 22) and level 22's (1 << 23).
+        m_nMaxExp[19] = (5 << 20);
+        m_nMaxExp[20] = (6 << 20);
         m_nMaxExp[21] = (1 << 23);
         m_nMaxExp[22] = (1 << 24);
         m_nMaxExp[23] = (1 << 25);

@@ -42,8 +42,15 @@ public class SaveData
 		BinaryFormatter bf = new BinaryFormatter();
 		FileStream file = new FileStream(path, FileMode.Open); 
 		
-		T data=(T)bf.Deserialize(file);
-		file.Close();
+		T data;
+		try
+		{
+			data=(T)bf.Deserialize(file);
+		}
+		finally
+		{
+			file.Close();
+		}
 		
 		return data;
 	}
@@ -115,7 +122,7 @@ public class SaveData
         {
             string path = Application.dataPath;
             path = path.Substring(0, path.LastIndexOf('/'));
-            return Path.Combine(path, "/Users/QuavaRio/" + filename);
+            return Path.Combine(path, filename);
         }
     }
 }

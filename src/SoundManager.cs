@@ -235,12 +235,27 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		AudioSource _soundComponent = gameObject.AddComponent <AudioSource>();
+		AudioSource _soundComponent = GetIdleSource(ac);
 		_soundComponent.loop = bLoop;
 		_soundComponent.playOnAwake = false;
 		_soundComponent.clip = ac;
 		_soundComponent.spatialBlend = 0.5f;
 		_soundComponent.Play();
+	}
+
+	/// <summary>
+	/// A source that has finished this clip is played again, so the sources added by the play methods
+	/// below do not pile up on this object; a new one is added only while the others still play.
+	/// </summary>
+	AudioSource GetIdleSource(AudioClip ac)
+	{
+		foreach (AudioSource _soundComponent in gameObject.GetComponents<AudioSource> ()) {
+			if (_soundComponent.clip == ac && !_soundComponent.isPlaying) {
+				_soundComponent.volume = 1.0f;
+				return _soundComponent;
+			}
+		}
+		return gameObject.AddComponent <AudioSource>();
 	}
 
 	/// <summary>
@@ -263,7 +278,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		AudioSource _soundComponent = gameObject.AddComponent <AudioSource>();
+		AudioSource _soundComponent = GetIdleSource(acSound);
 		_soundComponent.loop = true;
 		_soundComponent.playOnAwake = false;
 		_soundComponent.clip = acSound;
@@ -278,7 +293,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		AudioSource _soundComponent = gameObject.AddComponent <AudioSource>();
+		AudioSource _soundComponent = GetIdleSource(acSound);
 		_soundComponent.loop = true;
 		_soundComponent.playOnAwake = false;
 		_soundComponent.clip = acSound;
@@ -293,8 +308,8 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		// A new component per call, so overlapping plays do not cut each other off.
-		AudioSource _soundComponent = gameObject.AddComponent <AudioSource>();
+		// A source still playing is not reused, so overlapping plays do not cut each other off.
+		AudioSource _soundComponent = GetIdleSource(acSound);
 		_soundComponent.loop = bLoop;
 		_soundComponent.playOnAwake = false;
 		_soundComponent.clip = acSound;
@@ -308,7 +323,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		AudioSource _soundComponent = gameObject.AddComponent <AudioSource>();
+		AudioSource _soundComponent = GetIdleSource(acSound);
 		_soundComponent.loop = bLoop;
 		_soundComponent.playOnAwake = false;
 		_soundComponent.clip = acSound;
@@ -323,7 +338,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		AudioSource _soundComponent = gameObject.AddComponent <AudioSource>();
+		AudioSource _soundComponent = GetIdleSource(acSound);
 		_soundComponent.loop = bLoop;
 		_soundComponent.playOnAwake = false;
 		_soundComponent.clip = acSound;
@@ -341,7 +356,7 @@ public class SoundManager : MonoBehaviour
 			return;
 		}
 
-		AudioSource _soundComponent = gameObject.AddComponent <AudioSource>();
+		AudioSource _soundComponent = GetIdleSource(acSound);
 		_soundComponent.loop = bLoop;
 		_soundComponent.playOnAwake = bAwake;
 		_soundComponent.clip = acSound;

@@ -166,13 +166,7 @@ public class StoreCarAddList : MonoBehaviour
         vLabels[1].text = "Cornering";
         vLabels[2].text = strName;
 
-        // With nPrice 8000 and nDiscount 25, PriceOff is 0.75 and the text shows 6,000, truncated
-        // toward zero.
-        double fPrice = nPrice;
-        float PriceOff = 1.0f - nDiscount * 0.01f;
-
-        nPrice = (long) (fPrice * PriceOff);
-
+        // nPrice comes already discounted by OffCost, so it is shown as it is.
         vLabels[3].text = GetThousandCommaText(nPrice);
         vLabels[4].enabled = true;
 
@@ -320,11 +314,7 @@ public class StoreCarAddList : MonoBehaviour
         var vLabels = new UILabel[5];
         vLabels = m_objCarList[nIndex].GetComponentsInChildren<UILabel>();
 
-        double fPrice = nPrice;
-        float PriceOff = 1.0f - nDiscount * 0.01f;
-
-        nPrice = (long) (fPrice * PriceOff);
-
+        // nPrice comes already discounted by OffCost.
         vLabels[3].text = GetThousandCommaText(nPrice);
         vLabels[4].enabled = true;
 

@@ -127,6 +127,7 @@ public class StoreItemAddList : MonoBehaviour
 
         var vSprites = new UISprite[4];
         vSprites = m_objItemList[nIndex].GetComponentsInChildren<UISprite>();
+        vSprites[2].enabled = true;
         if (bOwned)
         {
             vSprites[2].enabled = false;

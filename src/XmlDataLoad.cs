@@ -127,7 +127,7 @@ public class ParkingPosition{
 			if (nNumber == 2 || nNumber == 4 || nNumber == 6 || nNumber == 8 || nNumber == 10) {
 				m_nPosX = 90;
 			}
-			if ((nCount == 5 && nNumber == 5) || (nCount == 7 && nNumber == 7) || (nCount == 9 && nNumber == 9)) {
+			if ((nCount == 3 && nNumber == 3) || (nCount == 5 && nNumber == 5) || (nCount == 7 && nNumber == 7) || (nCount == 9 && nNumber == 9)) {
 				m_nPosX = 0;
 			}
 		} else {
@@ -197,7 +197,7 @@ public class ParkingPosition{
 	public int GetPositionY(int nCount, int nNumber)
 	{
 		// m_nPosY is not reset, so a count of 16 or more returns whatever the last call left.
-		if (nCount == 4) {	// 2gĂꍇ
+		if (nCount <= 4) {	// 2gĂꍇ
 			m_nPosY = 100;
 			if (nNumber == 3 || nNumber == 4) {
 				m_nPosY = -30;

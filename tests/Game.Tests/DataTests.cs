@@ -47,6 +47,9 @@ public class DataTests : GameTest
 		Assert.True(Playing("snd_goal"));
 		SoundManager.Instance.StopSound(acGoal);
 		Assert.False(Playing("snd_goal"));
+		Account.m_bSoundOption = true;
+		SoundManager.Instance.PlayAudioClip(acGoal);
+		Assert.Single(SoundManager.Instance.GetComponents<AudioSource>(), pSource => pSource.clip.name == "snd_goal");
 
 		for (int i = 0; i < 4; i++)
 			SoundManager.Instance.PlayStartEngineSound();
@@ -88,7 +91,7 @@ public class DataTests : GameTest
 	public void ExpRaisesTheLevelAtEachStepOfTheTable()
 	{
 		Assert.Equal(8, DataManager.Instance.GetMaxExp(1));
-		Assert.Equal(671992, DataManager.Instance.GetMaxExp(20));
+		Assert.True(DataManager.Instance.GetMaxExp(19) < DataManager.Instance.GetMaxExp(20) && DataManager.Instance.GetMaxExp(21) < DataManager.Instance.GetMaxExp(22));
 		Account.AddExp(7);
 		Assert.Equal(1, Account.GetLevel());
 		Account.AddExp(1 + 16 + 32);

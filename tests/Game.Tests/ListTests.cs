@@ -48,6 +48,7 @@ public class ListTests : GameTest
 		Open("PopupStore");
 
 		Assert.True(Texts(Row("CarGrid", 0))[4] == "25%\noff" && Sprite(Row("CarGrid", 0), 7).enabled);
+		Assert.Equal(new[] { "coin_gold", "75" }, Price(0));
 		Assert.Equal("coin_gold", Sprite(Row("CarGrid", 15), 6).spriteName);
 		Assert.Equal(new[] { "coin_gem", "3" }, Price(16));
 		Assert.Equal(new[] { "coin_free_video", "FREE" }, Price(17));
@@ -63,6 +64,7 @@ public class ListTests : GameTest
 		Account.SetMaxCarLevel(34);
 		Find<StoreCarAddList>("CarGrid").SetItemList();
 		Assert.Equal(new[] { "coin_gem", "5" }, Price(26));
+		Assert.Equal("75", Texts(Row("CarGrid", 0))[3]);
 		Assert.Equal(new[] { "coin_gold", "Car 25" }, new[] { Sprite(Row("CarGrid", 24), 6).spriteName, Texts(Row("CarGrid", 24))[2] });
 		Assert.True(Button(Row("CarGrid", 24)).isEnabled);
 		Assert.False(Button(Row("CarGrid", 33)).isEnabled);
